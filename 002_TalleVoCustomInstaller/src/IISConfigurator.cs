@@ -205,9 +205,10 @@ namespace TalleVo.CustomInstaller
             {
                 if (virtualDirectoryEntry != null)
                 {
-                    // Delete is invoked on the entry itself, using its own class and name.
+                    // Delete is a container operation: it is invoked on the entry's parent, with
+                    // the entry's own class and name.
                     object[] param = new object[] { virtualDirectoryEntry.SchemaClassName, virtualDirectoryEntry.Name };
-                    virtualDirectoryEntry.Invoke("Delete", param);
+                    virtualDirectoryEntry.Parent.Invoke("Delete", param);
                     virtualDirectoryEntry.CommitChanges();
 
                     return true;

@@ -46,7 +46,7 @@ namespace TalleVo.CustomInstaller.Generic
         public static XmlNodeList GetConfigurationNodes()
         {
             EnvironmentFile.Load(EnvironmentConfigFile);
-            XmlNodeList rtNodes = EnvironmentFile.ChildNodes;
+            XmlNodeList rtNodes = EnvironmentFile.DocumentElement.ChildNodes;
             return rtNodes;
         }
 
@@ -56,10 +56,8 @@ namespace TalleVo.CustomInstaller.Generic
             {
                 ConfigFile.Load(ApplicationConfigFile);
                 EnvironmentFile.Load(EnvironmentConfigFile);
-                // These are the top-level nodes of the environment file, not its children, so a
-                // section is matched only if it sits at document level next to the configuration
-                // element.
-                XmlNodeList environmentNodes = EnvironmentFile.ChildNodes;
+                // The sections under the environment file's configuration element.
+                XmlNodeList environmentNodes = EnvironmentFile.DocumentElement.ChildNodes;
 
                 // Parse through the list of nodes in the Environment Configuration file. 
                 foreach (XmlNode cfgNode in environmentNodes)
