@@ -17,30 +17,28 @@ namespace InstallUtil
     {
         static int Main(string[] args)
         {
-            bool uninstall = false;
-            string assemblyPath = null;
-            InstallContext context = new InstallContext();
-            foreach (string arg in args)
+            if (args.Length == 0)
             {
+                Console.WriteLine("Usage: InstallUtil.exe [/u] [/name=value ...] <assembly>");
+                return 1;
+            }
+            // The assembly is the last argument; an absolute path there starts with '/' too.
+            string assemblyPath = args[args.Length - 1];
+            bool uninstall = false;
+            InstallContext context = new InstallContext();
+            for (int i = 0; i < args.Length - 1; i++)
+            {
+                string arg = args[i];
                 if (arg.Equals("/u", StringComparison.OrdinalIgnoreCase) || arg.Equals("/uninstall", StringComparison.OrdinalIgnoreCase))
                 {
                     uninstall = true;
                 }
-                else if (arg.StartsWith("/"))
+                else
                 {
                     int separator = arg.IndexOf('=');
                     string name = separator < 0 ? arg.Substring(1) : arg.Substring(1, separator - 1);
                     context.Parameters[name] = separator < 0 ? string.Empty : arg.Substring(separator + 1);
                 }
-                else
-                {
-                    assemblyPath = arg;
-                }
-            }
-            if (assemblyPath == null)
-            {
-                Console.WriteLine("Usage: InstallUtil.exe [/u] [/name=value ...] <assembly>");
-                return 1;
             }
 
             // Assemblies that the installer names only by string, such as a resource reader, are
