@@ -114,14 +114,11 @@ namespace System.DirectoryServices
                     element.SetAttribute("AppPoolId", poolName);
                     return null;
                 case "Delete":
-                    // A container operation: removes the child of the given class and name.
-                    XmlElement child = FindChild(element, Convert.ToString(args[1], CultureInfo.InvariantCulture),
+                    // A container operation: removes the child of the given class and name, which
+                    // Find looks up and throws for when there is none.
+                    DirectoryEntry child = Children.Find(Convert.ToString(args[1], CultureInfo.InvariantCulture),
                         Convert.ToString(args[0], CultureInfo.InvariantCulture));
-                    if (child == null)
-                    {
-                        throw new InvalidOperationException(string.Format("{0} has no child {1} of class {2}.", Name, args[1], args[0]));
-                    }
-                    element.RemoveChild(child);
+                    element.RemoveChild(child.element);
                     return null;
                 default:
                     throw new NotSupportedException(string.Format("The method {0} is not supported.", methodName));
