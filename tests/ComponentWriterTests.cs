@@ -108,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WriteWithMainFileReplacesTheCodesAndRaisesTheVersions()
+        public void WriteWithMainFileKeepsTheUpgradeCodeAndRaisesTheVersions()
         {
             string source = MakeFiles("index.aspx");
             string main = Path.Combine(root, "WixMain.wxs");
@@ -123,10 +123,10 @@ namespace Tests
 
             XmlNamespaceManager names;
             XmlNode product = LoadWix(main, out names).SelectSingleNode("/w:Wix/w:Product", names);
-            string upgradeCode = product.Attributes["UpgradeCode"].Value;
             Assert.NotEqual("11111111-1111-1111-1111-111111111111", product.Attributes["Id"].Value);
-            Assert.NotEqual("22222222-2222-2222-2222-222222222222", upgradeCode);
-            Assert.Equal(upgradeCode, product.SelectSingleNode("w:Upgrade", names).Attributes["Id"].Value);
+            // Earlier builds are found through the UpgradeCode, so it stays.
+            Assert.Equal("22222222-2222-2222-2222-222222222222", product.Attributes["UpgradeCode"].Value);
+            Assert.Equal("22222222-2222-2222-2222-222222222222", product.SelectSingleNode("w:Upgrade", names).Attributes["Id"].Value);
             Assert.Equal("1.3.0", product.Attributes["Version"].Value);
             XmlNodeList versions = product.SelectNodes("w:Upgrade/w:UpgradeVersion", names);
             Assert.Equal("1.3.0", versions[0].Attributes["Minimum"].Value);
@@ -183,16 +183,17 @@ namespace Tests
         }
 
         [Fact]
-        public void DashHashAndTildeAreReplacedInNestedFileNamesAndIds()
+        public void FilesKeepTheirNamesAndGetIdsWithoutDashHashOrTilde()
         {
-            string source = MakeFiles(Path.Combine("Content", "site-main#1~b.css"));
+            string source = MakeFiles("my-page.aspx", Path.Combine("jquery-ui", "site-main#1~b.css"));
             string output = Path.Combine(root, "Component.wxs");
             Run(source, output, "-skip");
 
             XmlNamespaceManager names;
-            XmlNode file = LoadWix(output, out names).SelectSingleNode("//w:Directory[@Name='Content']/w:Component/w:File", names);
-            Assert.Equal("site_main_1_b_css", file.Attributes["Id"].Value);
-            Assert.Equal("site_main_1_b.css", file.Attributes["Name"].Value);
+            XmlDocument wix = LoadWix(output, out names);
+            Assert.Equal("my_page.aspx", wix.SelectSingleNode("//w:File[@Name='my-page.aspx']", names).Attributes["Id"].Value);
+            Assert.Equal("DIR__jquery_ui", wix.SelectSingleNode("//w:Directory[@Name='jquery-ui']", names).Attributes["Id"].Value);
+            Assert.Equal("site_main_1_b_css", wix.SelectSingleNode("//w:File[@Name='site-main#1~b.css']", names).Attributes["Id"].Value);
         }
     }
 }

@@ -169,7 +169,7 @@ namespace Tests
             listener.Start();
             Thread server = new Thread(() =>
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 4; i++)
                 {
                     HttpListenerContext context = listener.GetContext();
                     context.Response.StatusCode = context.Request.Url.AbsolutePath == "/ok" ? 200 : 404;
@@ -179,7 +179,11 @@ namespace Tests
             server.Start();
             try
             {
-                Assert.True(WebServiceUtility.IsUrlValid(prefix + "ok"));
+                // More checks than the two connections a host gets: each answer must be let go.
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.True(WebServiceUtility.IsUrlValid(prefix + "ok"));
+                }
                 Assert.False(WebServiceUtility.IsUrlValid(prefix + "missing"));
                 Assert.False(WebServiceUtility.IsUrlValid(string.Format("http://127.0.0.1:{0}/", FreePort())));
             }

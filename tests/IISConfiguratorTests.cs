@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.DirectoryServices;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using TalleVo.CustomInstaller;
@@ -47,6 +48,60 @@ namespace Tests
             XmlElement directory = VirtualDirectory("TalleVoWeb");
             Assert.Equal(root, directory.GetAttribute("Path"));
             Assert.Equal("DefaultAppPool", directory.GetAttribute("AppPoolId"));
+        }
+
+        /// <summary>Answers the message boxes as they open, in turn: true clicks Yes or OK, false No.</summary>
+        private static void AnswerMessageBoxes(params bool[] answers)
+        {
+            int next = 0;
+            EventHandler handler = null;
+            handler = delegate
+            {
+                // Mono shows a message box as a form of this type.
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+                if (box != null && box.Visible && box.DialogResult == DialogResult.None)
+                {
+                    bool answer = answers[next++];
+                    if (next == answers.Length)
+                    {
+                        Application.Idle -= handler;
+                    }
+                    (answer ? box.AcceptButton : box.CancelButton).PerformClick();
+                }
+            };
+            Application.Idle += handler;
+        }
+
+        private string CreateWithPool(string pool, params bool[] answers)
+        {
+            string message = null;
+            OnDialog<frmIISConfigurator>(form =>
+            {
+                Control<ComboBox>(form, "cmbAppPoolList").Text = pool;
+                Control<Button>(form, "btnCreate").PerformClick();
+                message = Control<Label>(form, "lblmessage").Text;
+                form.Close();
+            });
+            AnswerMessageBoxes(answers);
+            Install("actionType=ConfigureVirtualDirectory", "VirtualDirectoryName=TalleVoWeb", "TARGETDIR=" + root + "/");
+            return message;
+        }
+
+        [Fact]
+        public void DialogAsksToCreateAPoolThatOnlyPrefixesAnotherAndReportsAFailedStep()
+        {
+            // "Default" is not DefaultAppPool: the dialog asks, and Yes creates it.
+            Assert.StartsWith("Virtual directory 'TalleVoWeb' created successfully.", CreateWithPool("Default", true));
+            Assert.Equal("Default", VirtualDirectory("TalleVoWeb").GetAttribute("AppPoolId"));
+
+            // With no pool at all, No has no first pool to fall back on: the step fails on screen.
+            XmlDocument empty = new XmlDocument();
+            empty.Load(metabase);
+            empty.SelectSingleNode("//IIsApplicationPools").InnerXml = string.Empty;
+            string noPools = Path.Combine(root, "nopools.xml");
+            empty.Save(noPools);
+            Environment.SetEnvironmentVariable("IIS_METABASE", noPools);
+            Assert.StartsWith("Operation failed.", CreateWithPool("TalleVoPool", false, true));
         }
 
         [Fact]

@@ -98,12 +98,12 @@ namespace Wellaria.ComponentWriter
             writer.WriteLine(string.Format("<Directory Id='TARGETDIR' Name='SourceDir'>").Replace('\'', '"'));
             // Files directly in the source folder form one component named after that folder.
             // Every run uses a fresh component Guid.
-            writer.WriteLine(string.Format("<Component Id='C__{0}' Guid='{1}' >", directory.Name, Guid.NewGuid().ToString().ToUpper()).Replace('\'', '"'));
+            writer.WriteLine(string.Format("<Component Id='C__{0}' Guid='{1}' >", directory.Name.Replace('-', '_'), Guid.NewGuid().ToString().ToUpper()).Replace('\'', '"'));
             feature.AppendLine(string.Format("<Feature Id='DefaultFeature' ConfigurableDirectory='TARGETDIR' Level='1'>").Replace('\'', '"'));
-            feature.AppendLine(string.Format("<ComponentRef Id='C__{0}' />", directory.Name).Replace('\'', '"'));
+            feature.AppendLine(string.Format("<ComponentRef Id='C__{0}' />", directory.Name.Replace('-', '_')).Replace('\'', '"'));
             foreach (FileInfo file in files)
             {
-                writer.WriteLine(string.Format("<File Id='" + file.Name + "' Name='" + file.Name + "' Vital='yes' DiskId='1' Source='" + file.FullName + "' />").Replace('\'', '"'));
+                writer.WriteLine(string.Format("<File Id='" + file.Name.Replace('-', '_').Replace('#', '_').Replace('~', '_') + "' Name='" + file.Name + "' Vital='yes' DiskId='1' Source='" + file.FullName + "' />").Replace('\'', '"'));
             }
 
             writer.WriteLine("</Component>");
@@ -148,7 +148,7 @@ namespace Wellaria.ComponentWriter
                     directoryId = directory.Name;
                 }
                 directoryStructure = new StringBuilder(string.Empty);
-                directoryStructure.AppendLine(string.Format("<Directory Id='DIR__{0}' Name='{1}'>", directoryId, directory.Name).Replace('\'', '"'));
+                directoryStructure.AppendLine(string.Format("<Directory Id='DIR__{0}' Name='{1}'>", directoryId.Replace('-', '_'), directory.Name).Replace('\'', '"'));
                 structure.Append(directoryStructure.ToString());
                 StringBuilder component;
                 GetWixFormattedFilesList(directory.GetFiles("*.*"), directory, out component);
@@ -185,9 +185,8 @@ namespace Wellaria.ComponentWriter
                 string fileId = string.Empty;
                 if (structure.ToString().Contains(sourceDirectoryInfo.Name))
                 {
-                    // Hyphens are replaced with underscores to keep the component id usable. The
-                    // parent name is not changed.
-                    sourceDirectoryId = sourceDirectoryInfo.Parent.Name + "_" + sourceDirectoryInfo.Name.Replace('-', '_');
+                    // Hyphens are replaced with underscores to keep the component id usable.
+                    sourceDirectoryId = sourceDirectoryInfo.Parent.Name.Replace('-', '_') + "_" + sourceDirectoryInfo.Name.Replace('-', '_');
                 }
                 else
                 {
@@ -212,15 +211,15 @@ namespace Wellaria.ComponentWriter
                     {
                         if (sourceDirectoryInfo.Name == "bin")
                         {
-                            // Unlike the other ids, this one is not prefixed on repeated names, so
-                            // two such files with equal names would give equal ids.
-                            feature.AppendLine(string.Format("<ComponentRef Id='C__{0}' />", file.Name.Replace('-', '_').Replace('.', '_')));
+                            // Like the other ids, this one takes the folder's name as a prefix on
+                            // a repeated file name.
+                            feature.AppendLine(string.Format("<ComponentRef Id='C__{0}' />", fileId));
                             
                             installerSections.AppendLine(string.Format("<Component Id='C__{0}' Guid='{1}' >",
-                                file.Name.Replace('-', '_').Replace('.', '_').Replace('\'', '"'),
+                                fileId.Replace('\'', '"'),
                                 Guid.NewGuid().ToString().ToUpper()).Replace('\'', '"'));
 
-                            installerSections.AppendLine(string.Format("<File Id='" + file.Name.Replace('-', '_').Replace('.', '_') + "' Name='" + file.Name +
+                            installerSections.AppendLine(string.Format("<File Id='" + fileId + "' Name='" + file.Name +
                                 "' Vital='yes' DiskId='1' Source='" + file.FullName + "' />").Replace('\'', '"'));
 
                             installerSections.AppendLine("</Component>");
@@ -228,10 +227,9 @@ namespace Wellaria.ComponentWriter
                         }
                     }
 
-                    // The Name attribute is changed as well as the Id. A file with '-', '#' or '~'
-                    // in its name is installed under the altered name.
+                    // Only the Id has '-', '#' and '~' replaced; the file keeps its own name.
                     wixFileList.AppendLine(string.Format("<File Id='" + fileId.Replace('-', '_').Replace('#', '_').Replace('~', '_') + "' Name='" +
-                        file.Name.Replace('-', '_').Replace('#', '_').Replace('~', '_') + "' Vital='yes' DiskId='1' Source='" + file.FullName + "' />").Replace('\'', '"'));
+                        file.Name + "' Vital='yes' DiskId='1' Source='" + file.FullName + "' />").Replace('\'', '"'));
                 }
 
                 wixFileList.AppendLine("</Component>");
@@ -243,9 +241,8 @@ namespace Wellaria.ComponentWriter
 
         private static void UpdateUpgradation()
         {
-            // One Guid serves as both the UpgradeCode and the Upgrade Id, so the two always match
-            // after the update.
-            string newGuid = GetNewGUID();
+            // The UpgradeCode stays from build to build and the Upgrade Id is set to it, so each
+            // build finds and replaces the versions installed before it.
             if (!String.IsNullOrEmpty(upgradeFile))
             {
                 XmlDocument document = new XmlDocument();
@@ -264,7 +261,6 @@ namespace Wellaria.ComponentWriter
                 // throws.
                 XmlNode productId = document.SelectSingleNode("/*[local-name()='Wix' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi']" +
                     "/*[local-name()='Product' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]");
-                productId.Attributes["UpgradeCode"].Value = newGuid;
                 // A new product Id on every run, together with the raised version, makes each
                 // build install as a different product.
                 productId.Attributes["Id"].Value = GetNewGUID();
@@ -275,7 +271,7 @@ namespace Wellaria.ComponentWriter
 
                 XmlNode upgradeId = document.SelectSingleNode("/*[local-name()='Wix' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi']" +
                     "/*[local-name()='Product' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]/*[local-name()='Upgrade' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]");
-                upgradeId.Attributes["Id"].Value = newGuid;
+                upgradeId.Attributes["Id"].Value = productId.Attributes["UpgradeCode"].Value;
 
                 foreach (XmlNode node in upgradeId.ChildNodes)
                 {

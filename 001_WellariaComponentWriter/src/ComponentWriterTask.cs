@@ -58,8 +58,9 @@ namespace Wellaria.ComponentWriter
                     ComponentWriter compWriter = new ComponentWriter();
                     return compWriter.Write(config);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Log.LogErrorFromException(ex);
                     return false;
                 }
             }

@@ -49,10 +49,11 @@ namespace Wellaria.ComponentWriter
                     Console.WriteLine("Error: Could not write file. ComponentWriter Failed.");
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                Console.WriteLine(string.Format("Error: Improper arguments given."));
+                Console.WriteLine(string.Format("Error: Improper arguments given. {0}", ex.Message));
                 DisplayHelp();
+                Environment.ExitCode = 1;
             }
         }
 

@@ -23,6 +23,7 @@ namespace TalleVo.CustomInstaller
                 // reach the comparison below.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 result = response.StatusCode.ToString() == "OK";
+                response.Close();
             }
             catch (WebException webEx)
             {

@@ -8,9 +8,9 @@ namespace TalleVo.CustomInstaller
     public partial class frmIISConfigurator : Form
     {
         /// <summary>
-        /// Set by HandleApplicationPool and HandleVirtualDirectory, and read in the finally block
-        /// to choose between the success message and the retry state; it stays false until a pool
-        /// step succeeds.
+        /// Set by HandleApplicationPool and HandleVirtualDirectory, cleared when either throws,
+        /// and read in the finally block to choose between the success message and the retry
+        /// state; it stays false until a pool step succeeds.
         /// </summary>
         private bool jobDone;
 
@@ -37,6 +37,11 @@ namespace TalleVo.CustomInstaller
 
         private void btnCreate_Click(object sender, EventArgs e)
         {
+            if (string.IsNullOrEmpty(txtVirtualDirectory.Text))
+            {
+                txtVirtualDirectory_Leave(sender, e);
+                return;
+            }
             try
             {
                 // Inputs are locked while the create runs, and the else branch of the finally
@@ -55,9 +60,9 @@ namespace TalleVo.CustomInstaller
             catch (Exception ex)
             {
                 btnCancel.Enabled = true;
-                // The finally block still runs before this propagates, so the on-screen message
-                // reflects jobDone as it stood when the exception was thrown.
-                throw new Exception("Virtual Directory creation failed.", ex);
+                // A step that throws counts as failed, so the finally block offers a retry.
+                jobDone = false;
+                LogUtility.WriteErrorEventLog("btnCreate_Click", ex.Message);
             }
             finally
             {
@@ -82,8 +87,7 @@ namespace TalleVo.CustomInstaller
             if (string.IsNullOrEmpty(txtVirtualDirectory.Text))
             {
                 lblmessage.Text = "Enter a valid 'Virtual Directory' name.";
-                // Focus returns to the text box, but nothing blocks Create from using an empty
-                // name.
+                // Focus returns to the text box, and Create refuses an empty name.
                 txtVirtualDirectory.Focus();
             }
         }
@@ -167,8 +171,7 @@ namespace TalleVo.CustomInstaller
 
         private void HandleApplicationPool()
         {
-            // FindString is a case-insensitive prefix match, so typing a leading part of an
-            // existing pool name counts as found and no pool is created.
+            // FindStringExact matches the whole pool name, ignoring case.
             if (ApplicationPoolExists(cmbAppPoolList.Text))
             {
                 jobDone = true;
@@ -194,7 +197,7 @@ namespace TalleVo.CustomInstaller
 
         private bool ApplicationPoolExists(string poolName)
         {
-            if (cmbAppPoolList.FindString(poolName) >= 0)
+            if (cmbAppPoolList.FindStringExact(poolName) >= 0)
                 return true;
             return false;
         }

@@ -28,18 +28,16 @@ namespace TalleVo.CustomInstaller.Generic
 
                 XmlNode rtNode = xmlConfig.SelectSingleNode(strNode);
 
-                // This throws NullReferenceException, caught below, when the XPath matches
-                // nothing; an existing element with empty text is also rejected.
-                if (rtNode.InnerText.Length == 0)
+                // An XPath that matches nothing is reported below as an editing error.
+                if (rtNode == null)
                 {
                     throw new Exception("Cannot find the specified element in the configuration file.");
                 }
                 else
                 {
-                    // The whole content is replaced by one <value> element. The value is inserted
-                    // as markup without escaping, so characters such as < or & make InnerXml
-                    // throw.
-                    rtNode.InnerXml = "<value>" + value + "</value>";
+                    // The whole content is replaced by one <value> element holding the value as
+                    // text, so characters such as < or & are escaped.
+                    rtNode.InnerXml = "<value>" + System.Security.SecurityElement.Escape(value) + "</value>";
                 }
                 xmlConfig.Save(file);
             }
