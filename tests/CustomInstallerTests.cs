@@ -52,13 +52,13 @@ namespace Tests
             installer.Install(new Hashtable());
         }
 
-        /// <summary>On the next idle moment, hands the open dialog of type T to drive.</summary>
-        internal static void OnDialog<T>(Action<T> drive) where T : Form
+        /// <summary>On the next idle moment, hands the open dialog of type T, or the first that match takes, to drive.</summary>
+        internal static void OnDialog<T>(Action<T> drive, Func<T, bool> match = null) where T : Form
         {
             EventHandler handler = null;
             handler = delegate
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(open => match == null || match(open));
                 if (form != null && form.Visible)
                 {
                     Application.Idle -= handler;

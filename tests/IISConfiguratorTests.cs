@@ -53,23 +53,15 @@ namespace Tests
         /// <summary>Answers the message boxes as they open, in turn: true clicks Yes or OK, false No.</summary>
         private static void AnswerMessageBoxes(params bool[] answers)
         {
-            int next = 0;
-            EventHandler handler = null;
-            handler = delegate
+            if (answers.Length > 0)
             {
-                // Mono shows a message box as a form of this type.
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
-                if (box != null && box.Visible && box.DialogResult == DialogResult.None)
+                // Mono shows a message box as a form of this type; one already answered may still be open.
+                OnDialog<Form>(box =>
                 {
-                    bool answer = answers[next++];
-                    if (next == answers.Length)
-                    {
-                        Application.Idle -= handler;
-                    }
-                    (answer ? box.AcceptButton : box.CancelButton).PerformClick();
-                }
-            };
-            Application.Idle += handler;
+                    AnswerMessageBoxes(answers.Skip(1).ToArray());
+                    (answers[0] ? box.AcceptButton : box.CancelButton).PerformClick();
+                }, form => form.GetType().Name == "MessageBoxForm" && form.DialogResult == DialogResult.None);
+            }
         }
 
         private string CreateWithPool(string pool, params bool[] answers)
