@@ -63,8 +63,7 @@ namespace Wellaria.ComponentWriter
         {
             if (!string.IsNullOrEmpty(version))
             {
-                string[] arrayVersion = new String[4];
-                arrayVersion = version.Split('.');
+                string[] arrayVersion = version.Split('.');
                 arrayVersion[1] = Convert.ToInt32(arrayVersion[1]) == 9 ? "0" : Convert.ToString(Convert.ToInt32(arrayVersion[1]) + 1);
                 // This compares the already updated second part, so a 0 here means it just
                 // wrapped.
@@ -76,8 +75,7 @@ namespace Wellaria.ComponentWriter
 
         private static string GetNewGUID()
         {
-            string guid = Guid.NewGuid().ToString().ToUpper();
-            return guid;
+            return Guid.NewGuid().ToString().ToUpper();
         }
 
         private static void WriteComponents()
@@ -130,7 +128,6 @@ namespace Wellaria.ComponentWriter
         /// </summary>
         private static void GetDirectoryStructure(DirectoryInfo sourceDirectory)
         {
-            StringBuilder directoryStructure;
             DirectoryInfo[] directoryInfo = sourceDirectory.GetDirectories("*", SearchOption.TopDirectoryOnly);
             foreach (DirectoryInfo directory in directoryInfo)
             {
@@ -147,9 +144,7 @@ namespace Wellaria.ComponentWriter
                 {
                     directoryId = directory.Name;
                 }
-                directoryStructure = new StringBuilder(string.Empty);
-                directoryStructure.AppendLine(string.Format("<Directory Id='DIR__{0}' Name='{1}'>", directoryId.Replace('-', '_'), directory.Name).Replace('\'', '"'));
-                structure.Append(directoryStructure.ToString());
+                structure.AppendLine(string.Format("<Directory Id='DIR__{0}' Name='{1}'>", directoryId.Replace('-', '_'), directory.Name).Replace('\'', '"'));
                 StringBuilder component;
                 GetWixFormattedFilesList(directory.GetFiles("*.*"), directory, out component);
 
@@ -216,7 +211,7 @@ namespace Wellaria.ComponentWriter
                             feature.AppendLine(string.Format("<ComponentRef Id='C__{0}' />", fileId));
                             
                             installerSections.AppendLine(string.Format("<Component Id='C__{0}' Guid='{1}' >",
-                                fileId.Replace('\'', '"'),
+                                fileId,
                                 Guid.NewGuid().ToString().ToUpper()).Replace('\'', '"'));
 
                             installerSections.AppendLine(string.Format("<File Id='" + fileId + "' Name='" + file.Name +
@@ -277,12 +272,10 @@ namespace Wellaria.ComponentWriter
                 {
                     if (node.LocalName.Equals("UpgradeVersion"))
                     {
-                        string minVersion = string.Empty;
-                        string maxVersion = string.Empty;
-                        minVersion = node.Attributes["Minimum"].Value;
+                        string minVersion = node.Attributes["Minimum"].Value;
                         // Maximum is optional. An empty string passes through ChangeVersion
                         // unchanged and is written back only if the attribute exists.
-                        maxVersion = node.Attributes["Maximum"] == null ? string.Empty : node.Attributes["Maximum"].Value;
+                        string maxVersion = node.Attributes["Maximum"] == null ? string.Empty : node.Attributes["Maximum"].Value;
                         ChangeVersion(ref minVersion);
                         ChangeVersion(ref maxVersion);
                         node.Attributes["Minimum"].Value = minVersion;

@@ -167,8 +167,7 @@ namespace TalleVo.CustomInstaller
                 DirectoryEntry parentDirectory = new DirectoryEntry(InstallerProperties.IISRootPath + "/" + instanceId + "/Root");
                 try
                 {
-                    DirectoryEntry vDir = parentDirectory.Children.Find(virtualDirectoryName, "IIsWebVirtualDir");
-                    return vDir;
+                    return parentDirectory.Children.Find(virtualDirectoryName, "IIsWebVirtualDir");
                 }
                 catch (Exception ex)
                 {

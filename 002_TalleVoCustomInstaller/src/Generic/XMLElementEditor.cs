@@ -24,9 +24,7 @@ namespace TalleVo.CustomInstaller.Generic
                 xmlConfig.XmlResolver = null;
                 xmlConfig.Load(file);
 
-                string strNode = elementXPath;
-
-                XmlNode rtNode = xmlConfig.SelectSingleNode(strNode);
+                XmlNode rtNode = xmlConfig.SelectSingleNode(elementXPath);
 
                 // An XPath that matches nothing is reported below as an editing error.
                 if (rtNode == null)

@@ -46,8 +46,7 @@ namespace TalleVo.CustomInstaller.Generic
         public static XmlNodeList GetConfigurationNodes()
         {
             EnvironmentFile.Load(EnvironmentConfigFile);
-            XmlNodeList rtNodes = EnvironmentFile.DocumentElement.ChildNodes;
-            return rtNodes;
+            return EnvironmentFile.DocumentElement.ChildNodes;
         }
 
         public static void EditConfigFile()
