@@ -29,11 +29,11 @@ namespace Wellaria.ComponentWriter
 
         // public function
 
-        public bool Write(ComponentWriterConfig Config)
+        public bool Write(ComponentWriterConfig config)
         {
-            sourceDirectory = Config.SourceDirectory;
-            componentFile = Config.OutputFile;
-            upgradeFile = Config.UgradeFile;
+            sourceDirectory = config.SourceDirectory;
+            componentFile = config.OutputFile;
+            upgradeFile = config.UgradeFile;
 
             // The component file is always rewritten. Only the upgrade step is optional.
             WriteComponents();
@@ -126,10 +126,10 @@ namespace Wellaria.ComponentWriter
         /// Depth-first walk that appends one Directory element per subfolder to structure. It nests
         /// each folder's child Directory elements inside it before closing it.
         /// </summary>
-        private static void GetDirectoryStructure(DirectoryInfo sourceDirectory)
+        private static void GetDirectoryStructure(DirectoryInfo parentDirectory)
         {
-            DirectoryInfo[] directoryInfo = sourceDirectory.GetDirectories("*", SearchOption.TopDirectoryOnly);
-            foreach (DirectoryInfo directory in directoryInfo)
+            DirectoryInfo[] subDirectories = parentDirectory.GetDirectories("*", SearchOption.TopDirectoryOnly);
+            foreach (DirectoryInfo directory in subDirectories)
             {
                 string directoryId = string.Empty;
 
@@ -254,21 +254,21 @@ namespace Wellaria.ComponentWriter
                 // The paths match by local name and namespace URI, so they need no namespace
                 // manager. Only the first Product is edited, and a missing Product or attribute
                 // throws.
-                XmlNode productId = document.SelectSingleNode("/*[local-name()='Wix' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi']" +
+                XmlNode product = document.SelectSingleNode("/*[local-name()='Wix' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi']" +
                     "/*[local-name()='Product' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]");
                 // A new product Id on every run, together with the raised version, makes each
                 // build install as a different product.
-                productId.Attributes["Id"].Value = GetNewGUID();
+                product.Attributes["Id"].Value = GetNewGUID();
 
-                string newVesrion = productId.Attributes["Version"].Value;
-                ChangeVersion(ref newVesrion);
-                productId.Attributes["Version"].Value = newVesrion;
+                string newVersion = product.Attributes["Version"].Value;
+                ChangeVersion(ref newVersion);
+                product.Attributes["Version"].Value = newVersion;
 
-                XmlNode upgradeId = document.SelectSingleNode("/*[local-name()='Wix' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi']" +
+                XmlNode upgrade = document.SelectSingleNode("/*[local-name()='Wix' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi']" +
                     "/*[local-name()='Product' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]/*[local-name()='Upgrade' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]");
-                upgradeId.Attributes["Id"].Value = productId.Attributes["UpgradeCode"].Value;
+                upgrade.Attributes["Id"].Value = product.Attributes["UpgradeCode"].Value;
 
-                foreach (XmlNode node in upgradeId.ChildNodes)
+                foreach (XmlNode node in upgrade.ChildNodes)
                 {
                     if (node.LocalName.Equals("UpgradeVersion"))
                     {
@@ -290,7 +290,7 @@ namespace Wellaria.ComponentWriter
                 // attribute edits above already changed the document in place.
                 document.SelectSingleNode("/*[local-name()='Wix' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi']" +
                     "/*[local-name()='Product' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]" +
-                    "/*[local-name()='Upgrade' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]").InnerXml = upgradeId.InnerXml;
+                    "/*[local-name()='Upgrade' and namespace-uri()='http://schemas.microsoft.com/wix/2006/wi'][1]").InnerXml = upgrade.InnerXml;
 
                 document.Save(upgradeFile);
             }

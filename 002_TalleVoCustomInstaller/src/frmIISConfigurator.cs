@@ -141,8 +141,8 @@ namespace TalleVo.CustomInstaller
             {
                 if (cmbAppPoolList.Items.Count > 0)
                     cmbAppPoolList.Items.Clear();
-                DirectoryEntries wsCollection = TalleVo.CustomInstaller.IISConfigurator.GetApplicationPoolList();
-                foreach (DirectoryEntry dir in wsCollection)
+                DirectoryEntries poolCollection = TalleVo.CustomInstaller.IISConfigurator.GetApplicationPoolList();
+                foreach (DirectoryEntry dir in poolCollection)
                 {
                     cmbAppPoolList.Items.Add(dir.Name);
                 }

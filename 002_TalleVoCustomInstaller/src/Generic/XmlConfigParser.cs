@@ -79,9 +79,9 @@ namespace TalleVo.CustomInstaller.Generic
             }
         }
 
-        private static string GetNodePath(string NodeName)
+        private static string GetNodePath(string nodeName)
         {
-            return string.Format("configuration/{0}", NodeName);
+            return string.Format("configuration/{0}", nodeName);
         }
     }
 }
