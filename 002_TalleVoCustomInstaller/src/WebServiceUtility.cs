@@ -22,7 +22,7 @@ namespace TalleVo.CustomInstaller
                 // GetResponse throws WebException for error status codes, so only success codes
                 // reach the comparison below.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                result = response.StatusCode.ToString() == "OK";
+                result = response.StatusCode == HttpStatusCode.OK;
                 response.Close();
             }
             catch (WebException webEx)

@@ -109,7 +109,7 @@ namespace TalleVo.CustomInstaller
                 // The list is cleared so repeated loads do not add duplicate entries.
                 if (cmbIISWebs.Items.Count > 0)
                     cmbIISWebs.Items.Clear();
-                DirectoryEntries wsCollection = TalleVo.CustomInstaller.IISConfigurator.GetIISRootWebsList();
+                DirectoryEntries wsCollection = IISConfigurator.GetIISRootWebsList();
                 foreach (DirectoryEntry dir in wsCollection)
                 {
                     // Only IIsWebServer children are listed; site names are taken from
@@ -141,7 +141,7 @@ namespace TalleVo.CustomInstaller
             {
                 if (cmbAppPoolList.Items.Count > 0)
                     cmbAppPoolList.Items.Clear();
-                DirectoryEntries poolCollection = TalleVo.CustomInstaller.IISConfigurator.GetApplicationPoolList();
+                DirectoryEntries poolCollection = IISConfigurator.GetApplicationPoolList();
                 foreach (DirectoryEntry dir in poolCollection)
                 {
                     cmbAppPoolList.Items.Add(dir.Name);
@@ -165,7 +165,7 @@ namespace TalleVo.CustomInstaller
 
         private void HandleVirtualDirectory()
         {
-            jobDone = TalleVo.CustomInstaller.IISConfigurator.CreateVirtualDirectory(
+            jobDone = IISConfigurator.CreateVirtualDirectory(
                 txtVirtualDirectory.Text, cmbIISWebs.Text, cmbAppPoolList.Text);
         }
 
@@ -182,7 +182,7 @@ namespace TalleVo.CustomInstaller
                 DialogResult result = MessageBox.Show(string.Format("Application pool '{0}' does not exist, Do you want to create the pool?", cmbAppPoolList.Text),
                     "IIS Web Configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 if (result.Equals(DialogResult.Yes))
-                { jobDone = TalleVo.CustomInstaller.IISConfigurator.CreateApplicationPool(cmbAppPoolList.Text); }
+                { jobDone = IISConfigurator.CreateApplicationPool(cmbAppPoolList.Text); }
                 else
                 {
                     MessageBox.Show("'Default Application Pool' will be selected.");
@@ -190,7 +190,7 @@ namespace TalleVo.CustomInstaller
                     // the message; CreateApplicationPool is then asked to create that already
                     // listed pool.
                     cmbAppPoolList.SelectedIndex = 0;
-                    jobDone = TalleVo.CustomInstaller.IISConfigurator.CreateApplicationPool(cmbAppPoolList.SelectedItem.ToString());
+                    jobDone = IISConfigurator.CreateApplicationPool(cmbAppPoolList.SelectedItem.ToString());
                 }
             }
         }
