@@ -96,7 +96,7 @@ namespace Wellaria.ComponentWriter
             writer.WriteLine(string.Format("<Directory Id='TARGETDIR' Name='SourceDir'>").Replace('\'', '"'));
             // Files directly in the source folder form one component named after that folder.
             // Every run uses a fresh component Guid.
-            writer.WriteLine(string.Format("<Component Id='C__{0}' Guid='{1}' >", directory.Name.Replace('-', '_'), Guid.NewGuid().ToString().ToUpper()).Replace('\'', '"'));
+            writer.WriteLine(string.Format("<Component Id='C__{0}' Guid='{1}' >", directory.Name.Replace('-', '_'), GetNewGUID()).Replace('\'', '"'));
             feature.AppendLine(string.Format("<Feature Id='DefaultFeature' ConfigurableDirectory='TARGETDIR' Level='1'>").Replace('\'', '"'));
             feature.AppendLine(string.Format("<ComponentRef Id='C__{0}' />", directory.Name.Replace('-', '_')).Replace('\'', '"'));
             foreach (FileInfo file in files)
@@ -187,7 +187,7 @@ namespace Wellaria.ComponentWriter
                 {
                     sourceDirectoryId = sourceDirectoryInfo.Name.Replace('-', '_');
                 }
-                wixFileList.AppendLine(string.Format("<Component Id='C__{0}' Guid='{1}' >", sourceDirectoryId, Guid.NewGuid().ToString().ToUpper()).Replace('\'', '"'));
+                wixFileList.AppendLine(string.Format("<Component Id='C__{0}' Guid='{1}' >", sourceDirectoryId, GetNewGUID()).Replace('\'', '"'));
                 feature.AppendLine(string.Format("<ComponentRef Id='C__{0}' />", sourceDirectoryId).Replace('\'', '"'));
                 foreach (FileInfo file in files)
                 {
@@ -212,7 +212,7 @@ namespace Wellaria.ComponentWriter
                             
                             installerSections.AppendLine(string.Format("<Component Id='C__{0}' Guid='{1}' >",
                                 fileId,
-                                Guid.NewGuid().ToString().ToUpper()).Replace('\'', '"'));
+                                GetNewGUID()).Replace('\'', '"'));
 
                             installerSections.AppendLine(string.Format("<File Id='" + fileId + "' Name='" + file.Name +
                                 "' Vital='yes' DiskId='1' Source='" + file.FullName + "' />").Replace('\'', '"'));
